@@ -12,7 +12,7 @@ public class BlockFader : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Destroy(gameObject.GetComponent<Floater>());
-		Destroy(gameObject.GetComponent<Quiver>());
+		Destroy(gameObject.GetComponent<BlockShaker>());
 		
 		Game game = GameObject.Find("Game").GetComponent<Game>();
 		

@@ -32,7 +32,7 @@ public class CreditsUI : MonoBehaviour {
 		
 		Color c = GUI.color;
 		GUI.color = new Color(c.r, c.g, c.b, _alpha);
-			TitleLabel();
+			TitleLabel(_titleLabelStyle);
 		GUI.color = c;
 		
 		if (_delay < 6f) {
@@ -84,14 +84,14 @@ public class CreditsUI : MonoBehaviour {
 		_textSlider.Update(1.5f * Time.deltaTime);
 	}
 	
-	private void TitleLabel() {
-		Vector2 size = _titleLabelStyle.CalcSize(new GUIContent("uncopy"));
+	public static void TitleLabel(GUIStyle titleLabelStyle) {
+		Vector2 size = titleLabelStyle.CalcSize(new GUIContent("uncopy"));
 		Rect pos = new Rect(Screen.width / 2f - size.x / 2f, (Screen.height / 4 - 50f), size.x, size.y);
 
 		GUI.color = new Color(0.5f, 0.5f, 0.5f, GUI.color.a);
-		GUI.Label(new Rect(pos.xMin + 1, pos.yMin + 1, pos.width, pos.height), "uncopy", _titleLabelStyle);
+		GUI.Label(new Rect(pos.xMin + 1, pos.yMin + 1, pos.width, pos.height), "uncopy", titleLabelStyle);
 		GUI.color = new Color(1f, 1f, 1f, GUI.color.a);
-		GUI.Label(pos, "uncopy", _titleLabelStyle);
+		GUI.Label(pos, "uncopy", titleLabelStyle);
 	}
 	
 	private void InitSkin() {

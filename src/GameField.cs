@@ -78,7 +78,7 @@ public class GameField : MonoBehaviour
                 if (newData[i][j] == '*')
                 {
                     currItem.AddComponent<Floater>();
-                    currItem.AddComponent<Quiver>();
+                    currItem.AddComponent<BlockShaker>();
                 }
             }
         }
