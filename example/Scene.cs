@@ -34,7 +34,7 @@ public static class Scene {
 				.SelectMany(l => l.Data).SelectMany(line => line.Split(' '))
 				.Where(k => k != "-" && k != "*").Distinct().Concat(new[] { "Block" }).ToArray();
 			foreach (string kind in kinds) {
-				var item = new GameObject("Item");
+				var item = new GameObject(realm + ".Item." + kind);
 				item.AddComponent<BoxCollider>();
 				item.AddComponent<Renderer>().material = new Material(realm + ".Item." + kind);
 				Player.Register(realm + ".Item." + kind, item);

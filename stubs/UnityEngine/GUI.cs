@@ -40,7 +40,7 @@ namespace UnityEngine {
 	}
 
 	public class GUIStyle {
-		public string name;
+		internal string name;
 		public GUIStyleState normal = new GUIStyleState { background = new Texture2D(52, 52) };
 
 		// A fixed size for each character and line.
@@ -55,7 +55,7 @@ namespace UnityEngine {
 	}
 
 	public class GUIContent {
-		public string text;
+		internal string text;
 
 		public GUIContent(string text) {
 			this.text = text;

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine {
 	public class AudioClip : Object {
-		public float length;
+		internal float length;
 
 		public AudioClip(string name, float length) {
 			this.name = name;

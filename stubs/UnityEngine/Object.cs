@@ -73,9 +73,6 @@ namespace UnityEngine {
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Light light { get { return GetComponent<Light>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
 		public static GameObject Find(string name) {
 			return scene.FirstOrDefault(g => g.name == name);
@@ -147,12 +144,9 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return gameObject.transform; } }
-		public Renderer renderer { get { return gameObject.renderer; } }
-		public Collider collider { get { return gameObject.collider; } }
-		public Light light { get { return gameObject.light; } }
-		public AudioSource audio { get { return gameObject.audio; } }
-		public Animation animation { get { return gameObject.animation; } }
-		public ParticleEmitter particleEmitter { get { return gameObject.particleEmitter; } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
 		public T GetComponent<T>() where T : Component {
 			return gameObject.GetComponent<T>();

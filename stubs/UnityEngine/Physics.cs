@@ -34,9 +34,9 @@ namespace UnityEngine {
 	}
 
 	public struct Ray {
-		public Vector3 origin, direction;
+		internal Vector3 origin, direction;
 
-		public Ray(Vector3 origin, Vector3 direction) {
+		internal Ray(Vector3 origin, Vector3 direction) {
 			this.origin = origin;
 			this.direction = direction.normalized;
 		}
@@ -45,7 +45,7 @@ namespace UnityEngine {
 	public struct RaycastHit {
 		public Collider collider;
 		public Vector3 point;
-		public float distance;
+		internal float distance;
 	}
 
 	public class Collider : Behaviour {
@@ -64,7 +64,7 @@ namespace UnityEngine {
 	}
 
 	public class BoxCollider : Collider {
-		public Vector3 size = new Vector3(1f, 1f, 1f);
+		internal Vector3 size = new Vector3(1f, 1f, 1f);
 	}
 
 	public static class Physics {

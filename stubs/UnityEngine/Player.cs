@@ -50,13 +50,9 @@ namespace UnityEngine {
 				}
 			}
 			Call(all, "Update");
-			foreach (Behaviour c in GameObject.scene.SelectMany(g => g.components.OfType<Behaviour>()).ToList()) {
-				if (c is AudioSource && ((AudioSource) c).isPlaying) {
-					((AudioSource) c).Advance();
-				} else if (c is ParticleEmitter && c.enabled) {
-					((ParticleEmitter) c).Advance();
-				}
-			}
+			List<Component> components = GameObject.scene.SelectMany(g => g.components).ToList();
+			components.OfType<AudioSource>().ToList().ForEach(a => a.Advance());
+			components.OfType<ParticleEmitter>().Where(p => p.enabled).ToList().ForEach(p => p.Advance());
 			_gui.Clear();
 			Call(all, "OnGUI");
 			while (pending.Count > 0) {

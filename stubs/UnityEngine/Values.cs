@@ -40,7 +40,7 @@ namespace UnityEngine {
 			this = normalized;
 		}
 
-		public static Vector3 Scale(Vector3 a, Vector3 b) {
+		internal static Vector3 Scale(Vector3 a, Vector3 b) {
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
 
@@ -55,9 +55,9 @@ namespace UnityEngine {
 	}
 
 	public struct Quaternion {
-		public float x, y, z, w;
+		internal float x, y, z, w;
 
-		public Quaternion(float x, float y, float z, float w) {
+		internal Quaternion(float x, float y, float z, float w) {
 			this.x = x;
 			this.y = y;
 			this.z = z;
@@ -73,7 +73,7 @@ namespace UnityEngine {
 			return new Quaternion(a.x * s, a.y * s, a.z * s, (float) Math.Cos(half));
 		}
 
-		public static Quaternion Inverse(Quaternion q) {
+		internal static Quaternion Inverse(Quaternion q) {
 			return new Quaternion(-q.x, -q.y, -q.z, q.w);
 		}
 
