@@ -14,24 +14,23 @@ public class JobTests : GameTest {
 
 	[Fact]
 	public void ContinueBuildsTheLastOpenLevel() {
-		Start(Hash(1) + "\nFalse");
+		Start();
 		string screen = Run(ContinueButton, "wait 10");
 		Assert.DoesNotContain("Main menu theme", screen);
 		Assert.Contains("sky Meadow.Skybox", screen);
 		Assert.Contains("light Meadow.Lights", screen);
 		Assert.Contains("light Mouse light colour (1, 0.95, 0.8, 1) intensity 0.6", screen);
 		Assert.Contains("audio Meadow theme", screen);
-		Assert.Contains("label \"Realm: Green meadow\\nLevel 2\"", screen);
+		Assert.Contains("label \"Realm: Green meadow\\nLevel 1\"", screen);
 		Assert.Contains("button Pause button", screen);
-		Assert.Contains("renderer Item[2:1] material Meadow.Item.1 at (351, 277)", screen);
-		Assert.DoesNotContain("Move and place", Run("wait 5"));
+		Assert.Contains("renderer Item[1:1] material Meadow.Item.1 at (387, 322)", screen);
+		Assert.Contains("label \"Move and place similar blocks together to destroy them\"", Run("wait 8"));
 	}
 
 	[Fact]
 	public void PlaySlidesAnItemIntoFreeRoomAndAlikeItemsGo() {
 		Start();
 		Run(ContinueButton, "wait 9");
-		Assert.Contains("label \"Move and place similar blocks together to destroy them\"", Run("wait 9"));
 		Assert.Contains("renderer Left arrow", Run("move 387 322"));
 		Assert.DoesNotContain("arrow", Run("move 512 600"));
 
@@ -156,6 +155,7 @@ public class JobTests : GameTest {
 		string screen = Run(ContinueButton, "wait 10");
 		Assert.Contains("Level 3", screen);
 		Assert.Contains("mute True", screen);
+		Assert.DoesNotContain("Move and place", Run("wait 8"));
 	}
 
 	[Fact]
