@@ -48,8 +48,9 @@ public static class Scene {
 			var roots = new GameObject(realm + ".RootPositions");
 			roots.AddComponent<RootPositions>();
 			Child(roots, "Root 1");
-			Child(roots, "Root 2").transform.position = new Vector3(40f, 0f, 20f);
-			roots.transform.GetChild(1).rotation = Quaternion.AngleAxis(30f, Vector3.up);
+			Transform second = Child(roots, "Root 2").transform;
+			second.position = new Vector3(40f, 0f, 20f);
+			second.rotation = Quaternion.AngleAxis(30f, Vector3.up);
 			Player.Register(realm + ".RootPositions", roots);
 			
 			for (int i = 1; i <= 2; i++) {
