@@ -33,11 +33,11 @@ public static class Scene {
 			string[] kinds = LevelStorage.Levels.Where(l => l.RealmName == realm)
 				.SelectMany(l => l.Data).SelectMany(line => line.Split(' '))
 				.Where(k => k != "-" && k != "*").Distinct().Concat(new[] { "Block" }).ToArray();
-			foreach (string kind in kinds) {
-				var item = new GameObject(realm + ".Item." + kind);
+			foreach (string asset in kinds.Select(kind => realm + ".Item." + kind)) {
+				var item = new GameObject(asset);
 				item.AddComponent<BoxCollider>();
-				item.AddComponent<Renderer>().material = new Material(realm + ".Item." + kind);
-				Player.Register(realm + ".Item." + kind, item);
+				item.AddComponent<Renderer>().material = new Material(asset);
+				Player.Register(asset, item);
 			}
 			
 			var lights = new GameObject(realm + ".Lights");

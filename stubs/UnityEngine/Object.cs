@@ -119,8 +119,6 @@ namespace UnityEngine {
 		}
 
 		internal override void Kill() {
-			base.Kill();
-			scene.Remove(this);
 			transform.Link(null);
 			foreach (Transform t in transform.Tree().ToList()) {
 				t.gameObject.destroyed = true;
