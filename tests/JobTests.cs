@@ -109,14 +109,16 @@ public class JobTests : GameTest {
 	public void LevelSelectKeepsTheCounterWithinTheOpenLevels() {
 		Start(Hash(2) + "\nFalse");
 		Assert.Contains("button \"Continue\"", Run(SelectLevelButton, "wait 1", CornerButton, "wait 0.1"));
-		Assert.Contains("label \"3\"", Run(SelectLevelButton, "wait 1"));
+		string screen = Run(SelectLevelButton, "wait 1");
+		Assert.Contains("label \"3\"", screen);
+		Assert.Contains("button Level number +1 button disabled", screen);
 		Assert.Contains("label \"3\"", Run("click 588 384", "wait 0.1"));
 		Assert.Contains("label \"2\"", Run("click 436 384", "wait 0.1"));
 		Assert.Contains("label \"1\"", Run("click 384 384", "wait 0.1"));
 		Assert.Contains("label \"3\"", Run("click 640 384", "wait 0.1"));
 		Run("click 436 384");
 
-		string screen = Run("click 512 436", "wait 9");
+		screen = Run("click 512 436", "wait 9");
 		Assert.Contains("label \"Realm: Green meadow\\nLevel 2\"", screen);
 		Assert.DoesNotContain("Main menu theme", screen);
 	}
@@ -140,8 +142,7 @@ public class JobTests : GameTest {
 		Assert.Contains("audio Final theme", screen);
 		Assert.Contains("label \"uncopy\" (482, 349, 60, 70) alpha 1", screen);
 		Assert.DoesNotContain("renderer Item", screen);
-		Run("wait 12");
-		Assert.True(Find<ParticleEmitter>("Main menu camera particles").particleCount > 0);
+		Assert.Contains("particles Main menu camera particles", Run("wait 12"));
 
 		screen = Run("key Escape", "wait 6");
 		Assert.Contains("button \"Continue\"", screen);

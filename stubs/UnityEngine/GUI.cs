@@ -18,7 +18,7 @@ namespace UnityEngine {
 		}
 
 		public static bool Button(Rect position, string text, GUIStyle style) {
-			Player.Record("button " + (text.Length > 0 ? "\"" + text + "\"" : style.name), position);
+			Player.Record("button " + (text.Length > 0 ? "\"" + text + "\"" : style.name) + (enabled ? "" : " disabled"), position);
 			return enabled && Input.released && position.Contains(Event.current.mousePosition);
 		}
 

@@ -42,14 +42,10 @@ namespace UnityEngine {
 		public static void Frame() {
 			Time.time += Time.deltaTime;
 			Input.released = _wasDown && !Input.down;
-			List<MonoBehaviour> all = GameObject.scene.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
-			foreach (MonoBehaviour b in all.Where(b => !b.started)) {
-				if (b && b.enabled) {
-					b.started = true;
-					Call(b, "Start");
-				}
-			}
+			List<MonoBehaviour> all = Start();
 			Call(all, "Update");
+			// What Update made starts in the same frame, as in Unity, before particles move.
+			all = Start();
 			List<Component> components = GameObject.scene.SelectMany(g => g.components).ToList();
 			components.OfType<AudioSource>().ToList().ForEach(a => a.Advance());
 			components.OfType<ParticleEmitter>().Where(p => p.enabled).ToList().ForEach(p => p.Advance());
@@ -76,7 +72,7 @@ namespace UnityEngine {
 			Input.keys.Clear();
 		}
 
-		// The skybox, the sound that plays, the lights, the last frame's GUI and what the camera sees.
+		// The skybox, the sound that plays, the lights, the last frame's GUI, what the camera sees and the particles.
 		public static string Print() {
 			var lines = new List<string> { "sky " + (RenderSettings.skybox ? RenderSettings.skybox.name : "none") };
 			List<Component> components = GameObject.scene.SelectMany(g => g.components).ToList();
@@ -95,11 +91,27 @@ namespace UnityEngine {
 						r.name, r.material ? r.material.name : "none", p.Value.x, p.Value.y));
 				}
 			}
+			foreach (ParticleEmitter e in components.OfType<ParticleEmitter>().Where(e => e.enabled && e.particleCount > 0)) {
+				lines.Add(string.Format("particles {0} count {1} speed {2:0.##}", e.name, e.particleCount, e.localVelocity.magnitude));
+			}
 			return string.Join("\n", lines);
 		}
 
 		internal static void Record(string call, Rect position) {
 			_gui.Add(string.Format("{0} {1} alpha {2:0.##}", call, position, GUI.color.a));
+		}
+
+		// Starts the behaviours not yet started, and those that their Start makes.
+		private static List<MonoBehaviour> Start() {
+			List<MonoBehaviour> all = GameObject.scene.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+			List<MonoBehaviour> waiting = all.Where(b => !b.started && b.enabled).ToList();
+			foreach (MonoBehaviour b in waiting) {
+				if (b && b.enabled) {
+					b.started = true;
+					Call(b, "Start");
+				}
+			}
+			return waiting.Count > 0 ? Start() : all;
 		}
 
 		private static void Call(List<MonoBehaviour> behaviours, string method) {
