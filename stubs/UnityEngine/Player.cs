@@ -104,14 +104,14 @@ namespace UnityEngine {
 		// Starts the behaviours not yet started, and those that their Start makes.
 		private static List<MonoBehaviour> Start() {
 			List<MonoBehaviour> all = GameObject.scene.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
-			List<MonoBehaviour> waiting = all.Where(b => !b.started && b.enabled).ToList();
-			foreach (MonoBehaviour b in waiting) {
+			bool startedAny = false;
+			foreach (MonoBehaviour b in all.Where(b => !b.started)) {
 				if (b && b.enabled) {
-					b.started = true;
+					b.started = startedAny = true;
 					Call(b, "Start");
 				}
 			}
-			return waiting.Count > 0 ? Start() : all;
+			return startedAny ? Start() : all;
 		}
 
 		private static void Call(List<MonoBehaviour> behaviours, string method) {
