@@ -173,8 +173,8 @@ public class GameField : MonoBehaviour
 
     public void GetItemAvailableSpace(Item item, out float left, out float right)
     {
-        left = 0;
-        right = 0;
+        left = ItemWidth*item.WidthIndex;
+        right = ItemWidth*(FieldWidth - item.WidthIndex - 1);
 
         if (item.WidthIndex == 0)
         {

@@ -29,4 +29,19 @@ public class RuleTests : GameTest {
 		Assert.Equal(new[] { 1, 4 }, Assert.Single(field.GetNearbySimilarItems(Find<Item>("Item[1:3]"))));
 		Assert.Contains("Level complete!", Run("wait 4"));
 	}
+
+	[Fact]
+	public void FreeRoomReachesTheFieldEdge() {
+		string[] walled = LevelStorage.Levels[0].Data;
+		LevelStorage.Levels[0].Data = new[] { "- 1 -", "* * *" };
+		try {
+			Start();
+			Run(ContinueButton, "wait 9");
+			float left, right;
+			Find<GameField>("Game field").GetItemAvailableSpace(Find<Item>("Item[1:1]"), out left, out right);
+			Assert.Equal((1f, 1f), (left, right));
+		} finally {
+			LevelStorage.Levels[0].Data = walled;
+		}
+	}
 }
