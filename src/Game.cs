@@ -116,8 +116,8 @@ public class Game : MonoBehaviour {
 	}
 	
 	private void CreateLights() {
-		GameObject lightsPrefab = (GameObject) Instantiate(Resources.Load(GetCurrentLevel().RealmName + ".Lights"));
-		lightsPrefab.name = GetCurrentLevel().RealmName + ".Lights";	
+		GameObject lights = (GameObject) Instantiate(Resources.Load(GetCurrentLevel().RealmName + ".Lights"));
+		lights.name = GetCurrentLevel().RealmName + ".Lights";	
 	}
 	
 	private void CreateSky() {
@@ -159,9 +159,9 @@ public class Game : MonoBehaviour {
 			Debug.Log("Invalid config file content");
 		} else {
 			_currentLevel = ReadLevelProgress(lines[0]);
-			bool tryParse = false;
-			bool.TryParse(lines[1], out tryParse);
-			Mute = tryParse;
+			bool mute = false;
+			bool.TryParse(lines[1], out mute);
+			Mute = mute;
 		}
 		
 		if (_currentLevel >= LevelStorage.LevelCount) {

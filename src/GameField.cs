@@ -136,13 +136,13 @@ public class GameField : MonoBehaviour
 
         for (uint itemIndex = 0; itemIndex < itemNames.Length; itemIndex++)
         {
-            GameObject prefub =
+            GameObject prefab =
                 (GameObject) Resources.Load(game.GetCurrentLevel().RealmName + ".Item." + itemNames[itemIndex]);
 
-            if(!prefub)
+            if(!prefab)
                 continue;
 
-            GameObject obj = (GameObject) Instantiate(prefub);
+            GameObject obj = (GameObject) Instantiate(prefab);
             tempItems.Add(obj);
         }
 
@@ -238,7 +238,7 @@ public class GameField : MonoBehaviour
             return 0;
 
         int result = 0;
-        int ridStrEmptyCount = 0;
+        int itemsBelowCount = 0;
         for (int i = item.HeightIndex - 1; i >= 0; i--)
         {
             GameObject curItem = GameObject.Find("Item[" + i + ":" + item.WidthIndex + "]");
@@ -257,12 +257,12 @@ public class GameField : MonoBehaviour
                 else
                 {
                     result++;
-                    ridStrEmptyCount++;
+                    itemsBelowCount++;
                 }
             }
         }
 
-        result = result - ridStrEmptyCount;
+        result = result - itemsBelowCount;
         if (result < 0)
             result = 0;
 
@@ -314,8 +314,8 @@ public class GameField : MonoBehaviour
 
     public void StartItemsDestroying()
     {
-        var itemDestroyersOnScene = GetComponentsInChildren<ItemFaller>();
-        if (itemDestroyersOnScene.GetEnumerator().MoveNext())
+        var itemFallersOnScene = GetComponentsInChildren<ItemFaller>();
+        if (itemFallersOnScene.GetEnumerator().MoveNext())
             return;
 
         Item[] itemList = GetComponentsInChildren<Item>();
@@ -390,7 +390,7 @@ public class GameField : MonoBehaviour
         }
     }
 
-    public Vector3 GetPointOnHelperPlainAbsolute()
+    public Vector3 GetPointOnHelperPlaneAbsolute()
     {
         return GetPointOnHelperPlane(true);
     }

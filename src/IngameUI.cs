@@ -5,8 +5,8 @@ public class IngameUI : MonoBehaviour
     private const float NewRealmLabel1StPartEnd = 3f;
     private const float NewRealmLabel2NdPartStart = 3f;
     private const float NewRealmLabel2NdPartEnd = 6f;
-    private const float NewRealmLabel3NdPartStart = 6f;
-    private const float NewRealmLabel3NdPartEnd = 9f;
+    private const float NewRealmLabel3RdPartStart = 6f;
+    private const float NewRealmLabel3RdPartEnd = 9f;
 
     bool _showBeginnersTip;
     float _beginnersTipLabelAlpha;
@@ -61,13 +61,13 @@ public class IngameUI : MonoBehaviour
         PauseButton();
         
         if(_showBeginnersTip)
-            if (_newRealmLabelTimer >= NewRealmLabel3NdPartEnd)
+            if (_newRealmLabelTimer >= NewRealmLabel3RdPartEnd)
                 BeginnersTipLabel();
     }
 
     void NewRealmLabel()
     {
-        if(_newRealmLabelTimer > NewRealmLabel3NdPartEnd)
+        if(_newRealmLabelTimer > NewRealmLabel3RdPartEnd)
             return;
 
         if (_newRealmLabelTimer <= NewRealmLabel1StPartEnd)
@@ -80,12 +80,12 @@ public class IngameUI : MonoBehaviour
             _newRealmLabelTimer += Time.deltaTime;
             _newRealmLabelAlpha = 1;
         }
-        else if (_newRealmLabelTimer > NewRealmLabel3NdPartStart && _newRealmLabelTimer <= NewRealmLabel3NdPartEnd)
+        else if (_newRealmLabelTimer > NewRealmLabel3RdPartStart && _newRealmLabelTimer <= NewRealmLabel3RdPartEnd)
         {
             _newRealmLabelTimer += Time.deltaTime;
             _newRealmLabelAlpha -= 0.33f*Time.deltaTime;
         }
-        else if (_newRealmLabelTimer > NewRealmLabel3NdPartEnd)
+        else if (_newRealmLabelTimer > NewRealmLabel3RdPartEnd)
         {
             return;
         }

@@ -126,8 +126,8 @@ public class Item : MonoBehaviour
         {
             if (Helper == null)
             {
-                var prefub = (GameObject)Resources.Load("Item helper");
-                GameObject obj = (GameObject)Instantiate(prefub);
+                var prefab = (GameObject)Resources.Load("Item helper");
+                GameObject obj = (GameObject)Instantiate(prefab);
 
                 obj.transform.position = transform.position;
                 obj.transform.rotation = transform.rotation;

@@ -52,7 +52,7 @@ public class LevelMusic : MonoBehaviour
 			startupDelayTimer -= Time.deltaTime;
 			if (startupDelayTimer < 0)
 			{
-				PeekNextClip();
+				PickNextClip();
 			}
 			return;
 		}
@@ -90,7 +90,7 @@ public class LevelMusic : MonoBehaviour
 	/// <summary>
 	///     Запрашивает случайный трек из пула.
 	/// </summary>
-	private void PeekNextClip()
+	private void PickNextClip()
 	{
 		if (audio.isPlaying || fadeOutDuration >= 0)
 			return;

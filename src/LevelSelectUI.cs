@@ -16,7 +16,7 @@ public class LevelSelectUI : MonoBehaviour
   private int _levelCounter = -1;
   private Game _game;
 
-  private bool _plusabled = false;
+  private bool _plusable = false;
   private bool _minusable = false;
 
   private GUISkin _skin;
@@ -176,7 +176,7 @@ public class LevelSelectUI : MonoBehaviour
 
   private void DetermineAvailability()
   {
-    _plusabled = _levelCounter < _game.GetLastAvailableLevelNumber();
+    _plusable = _levelCounter < _game.GetLastAvailableLevelNumber();
     _minusable = _levelCounter > 0;
   }
 
@@ -204,7 +204,7 @@ public class LevelSelectUI : MonoBehaviour
       _plusOneButtonStyle.normal.background.width,
       _plusOneButtonStyle.normal.background.height);
 
-    GUI.enabled = _plusabled;
+    GUI.enabled = _plusable;
 
     if (GUI.Button(rect, string.Empty, _plusOneButtonStyle))
     {
@@ -247,7 +247,7 @@ public class LevelSelectUI : MonoBehaviour
       _plusTenButtonStyle.normal.background.width,
       _plusTenButtonStyle.normal.background.height);
 
-    GUI.enabled = _plusabled;
+    GUI.enabled = _plusable;
 
     if (GUI.Button(rect, string.Empty, _plusTenButtonStyle))
     {
@@ -296,8 +296,8 @@ public class LevelSelectUI : MonoBehaviour
           mainCamera.AddComponent<PauseUI>();
           break;
         case LastUI.LevelComplete:
-          var LevelCompleteUI = mainCamera.AddComponent<LevelCompleteUI>();
-          LevelCompleteUI.DoShade = false;
+          var levelCompleteUI = mainCamera.AddComponent<LevelCompleteUI>();
+          levelCompleteUI.DoShade = false;
           break;
         case LastUI.MainMenu:
           mainCamera.AddComponent<MainMenuUI>();
