@@ -18,7 +18,7 @@ public class Cheat : MonoBehaviour {
 		
 		string input = Input.inputString;
 		if (input.Length > 0) {
-			_command.Append(Input.inputString);
+			_command.Append(input);
 			_timeSinceLastKey = 0f;
 		}
 		

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 public class GameField : MonoBehaviour
 {
@@ -243,7 +242,7 @@ public class GameField : MonoBehaviour
         {
             GameObject curItem = GameObject.Find("Item[" + i + ":" + item.WidthIndex + "]");
 
-            if (!(bool)curItem)
+            if (!curItem)
             {
                 result++;
             }
@@ -315,7 +314,7 @@ public class GameField : MonoBehaviour
     public void StartItemsDestroying()
     {
         var itemFallersOnScene = GetComponentsInChildren<ItemFaller>();
-        if (itemFallersOnScene.GetEnumerator().MoveNext())
+        if (itemFallersOnScene.Length > 0)
             return;
 
         Item[] itemList = GetComponentsInChildren<Item>();
@@ -367,7 +366,7 @@ public class GameField : MonoBehaviour
 
             if (game.GetCurrentLevelNumber() == game.GetLastAvailableLevelNumber())
             {
-                camera.gameObject.AddComponent<Final>();
+                camera.AddComponent<Final>();
             }
             else
             {

@@ -186,7 +186,7 @@ public class Item : MonoBehaviour
 
 	        if (Helper != null)
 	        {
-                Helper.gameObject.transform.position = this.transform.position;
+                Helper.transform.position = this.transform.position;
                 Helper.SetLeftArrowEnabled(_slideRightSpace > 0);
                 Helper.SetRightArrowEnabled(_slideLeftSpace > 0);
 	        }

@@ -21,7 +21,7 @@ public class ItemFaller : MonoBehaviour
 		// Если высота падения равна 0 и этот предмет не собирается сдвигатся
 		if (Mathf.Approximately(fallHeight, 0) && !item.LastPicked)
 		{
-			UnityEngine.Object.Destroy(this);
+			Destroy(this);
 			return;
 		}
 

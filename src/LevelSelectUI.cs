@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 public class LevelSelectUI : MonoBehaviour
 {
@@ -86,7 +85,7 @@ public class LevelSelectUI : MonoBehaviour
       _gotoButtonStyle.normal.background.height);
 
     if (lastUI != LastUI.MainMenu)
-      GUI.enabled = !(_levelCounter == _game.GetCurrentLevelNumber());
+      GUI.enabled = _levelCounter != _game.GetCurrentLevelNumber();
 
     if (GUI.Button(rect, string.Empty, _gotoButtonStyle))
     {

@@ -69,7 +69,6 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get; private set; }
-		public GameObject gameObject { get { return this; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Light light { get { return GetComponent<Light>(); } }

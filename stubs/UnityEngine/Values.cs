@@ -177,8 +177,4 @@ namespace UnityEngine {
 			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
 		}
 	}
-
-	// Unity's random numbers: the game uses System.Random, and only names this one in aliases.
-	public static class Random {
-	}
 }
